@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour
     //攻击碰撞体
     public   void AttackBox(){
         
-        Collider2D enemy = Physics2D.OverlapCircle(transform.position+AttackOffset,DamageRange,PlayerAttackMask);
+        Collider2D enemy = Physics2D.OverlapCircle(transform.position+transform.right*AttackOffset.x + transform.up*AttackOffset.y,DamageRange,PlayerAttackMask);
         if(enemy!=null){
             enemy.GetComponent<EnemyController>().takeEnemyDamage(); 
             AudioMag.Singleton.AttackEnemyAudio();
@@ -188,8 +188,6 @@ public class PlayerController : MonoBehaviour
     }
     private void OnDrawGizmos() {
         Gizmos.color=Color.red;
-        // The attack circle is drawn along the object's facing, while AttackBox adds AttackOffset
-        // in world space.
         Gizmos.DrawWireSphere(transform.position+transform.right*AttackOffset.x + transform.up*AttackOffset.y,DamageRange);
         Gizmos.DrawWireSphere((Vector2)transform.position+bottomOffset,jumpCheckRadious);
     }
