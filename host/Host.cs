@@ -43,17 +43,14 @@ public static class Host
         UltimateJoystick joystick = GameObject.Find("Joystick")?.GetComponent<UltimateJoystick>();
         if (words.Length == 2 && words[0] == "click")
         {
-            GameObject.Find(words[1])?.GetComponent<Button>().onClick.Invoke();
+            Click(words[1]);
         }
         else
         {
-            if (words.Length > 0 && int.TryParse(words[^1], out frames))
+            if (words.Length > 0 && int.TryParse(words[^1], out int count))
             {
+                frames = count;
                 words = words[..^1];
-            }
-            else
-            {
-                frames = 1;
             }
             if (joystick)
             {
@@ -61,7 +58,7 @@ public static class Host
             }
             foreach (string button in words.Intersect(new[] { "Jump", "Attack" }))
             {
-                GameObject.Find(button)?.GetComponent<Button>().onClick.Invoke();
+                Click(button);
             }
             Input.Hold(words.Except(new[] { "Left", "Right", "Jump", "Attack" }).Select(Enum.Parse<KeyCode>));
         }
@@ -76,6 +73,9 @@ public static class Host
         Input.Hold(new KeyCode[0]);
         return quit ? "quit" : Status();
     }
+
+    // Clicks the Button of the active object of that name.
+    static void Click(string name) => GameObject.Find(name)?.GetComponent<Button>().onClick.Invoke();
 
     static string Status()
     {
