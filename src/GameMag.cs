@@ -123,7 +123,7 @@ public class GameMag : MonoBehaviour
         if(!isLoad){
                 Transition.SetActive(true);
                 transAni = GameObject.Find("UI").transform.Find("Transition").GetComponent<Animator>();
-                GameObject.Find("ControllerHub").gameObject.SetActive(false);
+                GameObject.Find("ControllerHub").SetActive(false);
                 isLoad = true;
         }
         // Waits 4 seconds so the transition animation can play before scene 1 loads.
@@ -137,7 +137,7 @@ public class GameMag : MonoBehaviour
     private void textEnd(){
         // endTransAni is set only in the level 3 branch of Update, so this relies on TextShow
         // having been started from there.
-        GameObject.Find("UI").transform.Find("end").transform.Find("continueText").gameObject.SetActive(true);
+        GameObject.Find("UI").transform.Find("end").Find("continueText").gameObject.SetActive(true);
         endTransAni.SetBool("end",true);
     }
     public void QuitGame(){
