@@ -44,17 +44,12 @@ public class Enemy : MonoBehaviour {
 
     public void AttackOne()
     {
-        // These locals hide the DamageRange field, so the gizmo keeps the inspector radius.
-        Vector3 offset = new Vector3(-0.47f, 0.27f, 0);
-        float DamageRange = 1.4f;
-        AttackBox(offset, DamageRange);
+        AttackBox(new Vector3(-0.47f, 0.27f, 0), 1.4f);
     }
 
     public void AttackTwo()
     {
-        Vector3 offset = new Vector3(0, 0.42f, 0);
-        float DamageRange = 2;
-        AttackBox(offset, DamageRange);
+        AttackBox(new Vector3(0, 0.42f, 0), 2);
     }
 
     public void AttackBox(Vector3 offset, float DamageRange)
@@ -62,12 +57,12 @@ public class Enemy : MonoBehaviour {
         // Stored so OnDrawGizmosSelected draws the last attack's offset.
         AttackOffset = offset;
         // Offset is in local axes, so it follows the boss's facing after each 180° turn.
-        Collider2D PlayerDamage = Physics2D.OverlapCircle(transform.position + transform.right * AttackOffset.x + transform.up * AttackOffset.y, DamageRange, AttackMask);
-        if (PlayerDamage != null)
+        Collider2D player = Physics2D.OverlapCircle(transform.position + transform.right * AttackOffset.x + transform.up * AttackOffset.y, DamageRange, AttackMask);
+        if (player != null)
         {
             // Only one overlapping collider is hit, and anything on AttackMask must carry
             // PlayerController.
-            PlayerDamage.GetComponent<PlayerController>().takeDamage();
+            player.GetComponent<PlayerController>().takeDamage();
         }
     }
 
