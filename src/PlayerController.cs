@@ -35,17 +35,8 @@ public class PlayerController : MonoBehaviour
     public LayerMask onGround;
     public Vector2 bottomOffset;
     private void Awake() {
-        // Both branches assign this, so the most recently woken player always becomes the
-        // singleton.
-        if (singleton == null)
-        {
-            singleton = this;
-        }
-        else
-        {
-            singleton = this;
-            
-        }
+        // The most recently woken player always becomes the singleton.
+        singleton = this;
         // Health is reset on every Awake, so reloading the scene restores full health.
         currentPlayerHealth=PlayerHealth;
     }
@@ -102,7 +93,6 @@ public class PlayerController : MonoBehaviour
         }
         else{
             isMove = false;
-            horizontalCommand =0;
         }
         
     }
