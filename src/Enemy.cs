@@ -67,6 +67,11 @@ public class Enemy : MonoBehaviour {
     }
 
     public void takeEnemyDamage() {
+        // A dead boss takes no more hits, so its level is advanced only once.
+        if (currentEnemyHealth <= 0)
+        {
+            return;
+        }
         // The bar drops by damage over max health: 10 damage against 100 removes 0.1.
         enemyHealthBar.fillAmount -= (PlayerController.singleton.PlayerAttackedDamage )/ EnemyHealth;
         currentEnemyHealth -= PlayerController.singleton.PlayerAttackedDamage;
