@@ -75,7 +75,7 @@ public class GameMag : MonoBehaviour
         }
         // The game-over panel shows only once the health bar has emptied, the player is dead and
         // the boss is still alive.
-        if(UIController.Singleton.isShowGameOverbg && PlayerController.singleton.currentPlayerHealth<=0&&Enemy.Singleton.currentEnemyHealth!=0){
+        if(UIController.Singleton.isShowGameOverbg && PlayerController.singleton.currentPlayerHealth<=0&&Enemy.Singleton.currentEnemyHealth>0){
             UIController.Singleton.GameStop();
             // The flag hides the controller hub only once, since Find cannot locate it again once
             // it is inactive.
@@ -84,10 +84,12 @@ public class GameMag : MonoBehaviour
                 isShowControlUI=false;
             }
         }
-        // This runs every frame while the condition holds and starts a new coroutine each time;
-        // isLoad only stops the fade setup from repeating.
+        // This runs every frame while the condition holds; isLoad, set as sceneFadeIn starts, lets
+        // the coroutine start only once.
         if(Enemy.Singleton.currentEnemyHealth<=0&&PlayerPrefs.GetInt("Level")==2&&PlayerController.singleton.currentPlayerHealth!=0){
-            StartCoroutine(sceneFadeIn());
+            if(!isLoad){
+                StartCoroutine(sceneFadeIn());
+            }
         }
         else if(Enemy.Singleton.currentEnemyHealth<=0&&PlayerPrefs.GetInt("Level")==3&&PlayerController.singleton.currentPlayerHealth!=0){
             // isLoad makes the ending text and animator lookup run once after the level 3 boss
@@ -103,7 +105,10 @@ public class GameMag : MonoBehaviour
             
         }
         else if(Enemy.Singleton.currentEnemyHealth<=0&&PlayerController.singleton.currentPlayerHealth<=0){
-            SceneManager.LoadSceneAsync(1);
+            if(!isLoad){
+                SceneManager.LoadSceneAsync(1);
+                isLoad = true;
+            }
         }
     }
 
