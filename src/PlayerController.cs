@@ -132,14 +132,13 @@ public class PlayerController : MonoBehaviour
         
         if(isHurt){
             playerAni.SetBool("Hurt",isHurt);
-            AudioMag.Singleton.BeAttackAudio();
         }
         else{
             playerAni.SetBool("Hurt",isHurt);
         }
     }
     private void Die(){
-        if(currentPlayerHealth<=0){
+        if(currentPlayerHealth<=0&&!playerAni.GetBool("Die")){
             playerAni.SetBool("Die",true);
             AudioMag.Singleton.BackGround();
         }
@@ -169,6 +168,7 @@ public class PlayerController : MonoBehaviour
         UIController.Singleton.playerHealthBar(PlayerHealth,Enemy.Singleton.EnemyDamage);
         currentPlayerHealth -= Enemy.Singleton.EnemyDamage;
         isHurt = true;
+        AudioMag.Singleton.BeAttackAudio();
     }
     /// <summary>
     /// Meant to be called at the end of the hurt animation to clear the Hurt flag.
