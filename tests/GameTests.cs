@@ -151,6 +151,8 @@ public class GameTests
         Assert.Equal((90f, 0.9f), (Player.currentPlayerHealth, UIController.Singleton.healthBar.fillAmount));
         Assert.Contains("Hurt/", Play("2"));
         Assert.Equal("hurt", Sound(Player));
+        Play("J 12");
+        Assert.Equal("hit", Sound(Player));
         Assert.Contains("Idle/", Play("30"));
         Die();
         string status = Play("1");
@@ -184,6 +186,7 @@ public class GameTests
         Die();
         Play("click restart", "click DialogTwo");
         Defeat();
+        Play("J 25");
         Assert.Contains("Level 2 restart 0 timeScale 1 | UI Transition,end,HealthBar", Play("1"));
         Assert.Contains("UI DialogFour", Play("200"));
         Play("click DialogFour");
