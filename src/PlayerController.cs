@@ -129,13 +129,7 @@ public class PlayerController : MonoBehaviour
     }
     //受击动作
     private void Hurted(){
-        
-        if(isHurt){
-            playerAni.SetBool("Hurt",isHurt);
-        }
-        else{
-            playerAni.SetBool("Hurt",isHurt);
-        }
+        playerAni.SetBool("Hurt",isHurt);
     }
     private void Die(){
         if(currentPlayerHealth<=0&&!playerAni.GetBool("Die")){
